@@ -6,7 +6,7 @@ using UnityEngine.Audio;
 
 /// <summary>
 /// Drives one block of a linked pair by frame-stepping; each move shifts this block by moveDistance
-/// and the connected block by exactly 1 unit the other way, and mirrors the step counter onto it.
+/// and the connected block by moveDistance the other way, and mirrors the step counter onto it.
 /// </summary>
 public class MoveBlocksConnectedSmooth : MonoBehaviour
 {
@@ -74,9 +74,8 @@ public class MoveBlocksConnectedSmooth : MonoBehaviour
         // maxMoveSteps, so with 5 of 10 it allows five raises.
         if (Input.GetMouseButtonDown(0) && counter < maxMoveSteps && playerOnBlock == false && movementAllowed == true && player.playerIsMoving == false && blockIsMoving == false)
         {
-            // The partner always moves by 1, not moveDistance, so pairs stay mirrored only while
-            // moveDistance is 1.
-            StartCoroutine(MoveConnectedBlock(connectedBlock.transform.position.y - 1, blockMoveSpeed));
+            // The partner moves by moveDistance too, so the pair stays mirrored.
+            StartCoroutine(MoveConnectedBlock(connectedBlock.transform.position.y - moveDistance, blockMoveSpeed));
             StartCoroutine(MoveTo(this.transform.position.y + moveDistance, blockMoveSpeed));
             counter++;
             // The partner's counter moves opposite to this one, so both stay within
@@ -87,7 +86,7 @@ public class MoveBlocksConnectedSmooth : MonoBehaviour
 
         if (Input.GetMouseButtonDown(1) && counter > 0 && playerOnBlock == false && movementAllowed == true && player.playerIsMoving == false && blockIsMoving == false)
         {
-            StartCoroutine(MoveConnectedBlock(connectedBlock.transform.position.y + 1, blockMoveSpeed));
+            StartCoroutine(MoveConnectedBlock(connectedBlock.transform.position.y + moveDistance, blockMoveSpeed));
             StartCoroutine(MoveTo(this.transform.position.y - moveDistance, blockMoveSpeed));
             counter--;
             connectedBlock.GetComponent<MoveBlocksConnectedSmooth>().CountUp();
