@@ -136,6 +136,11 @@ namespace UnityEngine
             return default(T);
         }
 
+        public static GameObject Find(string name)
+        {
+            return EngineHost.ActiveObjects().Find(go => go.name == name);
+        }
+
         public static GameObject FindGameObjectWithTag(string tag)
         {
             GameObject[] found = FindGameObjectsWithTag(tag);
