@@ -175,8 +175,8 @@ namespace UnityEngine
 
         public static float Angle(Quaternion a, Quaternion b)
         {
-            float dot = Mathf.Min(Mathf.Abs(Dot(a, b)), 1);
-            return dot > 0.999999f ? 0 : Mathf.Acos(dot) * 2 * Mathf.Rad2Deg;
+            Quaternion d = Inverse(a) * b;
+            return 2 * Mathf.Atan2(Mathf.Sqrt(d.x * d.x + d.y * d.y + d.z * d.z), Mathf.Abs(d.w)) * Mathf.Rad2Deg;
         }
 
         // Normalised lerp along the shorter way, t clamped to 0..1.
@@ -340,7 +340,7 @@ namespace UnityEngine
         public static float Sin(float f) { return (float)System.Math.Sin(f); }
         public static float Cos(float f) { return (float)System.Math.Cos(f); }
         public static float Tan(float f) { return (float)System.Math.Tan(f); }
-        public static float Acos(float f) { return (float)System.Math.Acos(f); }
+        public static float Atan2(float y, float x) { return (float)System.Math.Atan2(y, x); }
         public static float Sqrt(float f) { return (float)System.Math.Sqrt(f); }
         public static float Abs(float f) { return System.Math.Abs(f); }
         public static float Round(float f) { return (float)System.Math.Round(f); }
