@@ -75,7 +75,6 @@ namespace UnityEngine
         public Vector3 point;
         public float distance;
         public Collider collider;
-        public Transform transform { get { return collider.transform; } }
     }
 
     public static class Physics
@@ -208,7 +207,6 @@ namespace UnityEngine
     {
         public static float timeScale = 1;
         public static float deltaTime { get; internal set; }
-        public static float time { get { return (float)EngineHost.time; } }
     }
 
     public enum KeyCode
