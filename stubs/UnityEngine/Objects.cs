@@ -75,20 +75,14 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params System.Type[] types)
         {
             this.name = name;
-            components.Add(System.Array.IndexOf(types, typeof(RectTransform)) >= 0 ? new RectTransform() : new Transform());
-            components[0].gameObject = this;
+            AddComponent(typeof(Transform));
             EngineHost.objects.Add(this);
             foreach (System.Type type in types)
             {
-                if (type != typeof(RectTransform))
-                {
-                    AddComponent(type);
-                }
+                AddComponent(type);
             }
         }
 
