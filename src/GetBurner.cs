@@ -91,7 +91,7 @@ public class GetBurner : MonoBehaviour
 	public GameObject childImage3;
     /// <summary>
     /// Each line is visible for this value minus 0.5 seconds, then a 0.5 second gap follows. With
-    /// 5.0 each line costs about 5 seconds.
+    /// 5.0 and the bubble's 0.35 second grow and shrink, each line costs about 5.7 seconds.
     /// </summary>
     public float durationOfEachImage = 5.0f;
 
@@ -145,18 +145,16 @@ public class GetBurner : MonoBehaviour
     }
 
     /// <summary>
-    /// Any collider entering the zone locks pause, not only the player. The conversation itself
-    /// starts only for the "Player" tag.
+    /// Only the "Player" tag locks pause and starts the conversation.
     /// </summary>
     void OnTriggerEnter(Collider col)
     {
-        // Pausing stays off from here on, and nothing in this class turns it back on before the
-        // scene changes.
-        pauseMenu.pauseTogglePossible = false;
-
         // If the player object enters the trigger zone start the conversation
         if (col.gameObject.tag == "Player")
         {
+            // Pausing stays off from here on, and nothing in this class turns it back on before
+            // the scene changes.
+            pauseMenu.pauseTogglePossible = false;
             StartCoroutine(GetBookConvo());
         }
     }
@@ -183,16 +181,15 @@ public class GetBurner : MonoBehaviour
         PlayAudio();
         // OutBack overshoots past 1.5 briefly, which gives the pop-in effect.
         Tween bubbleChildUp1 = speechbubbleHolderChild.transform.DOScale(newScaleUp, 0.35f).SetEase(Ease.OutBack);
-        // This call does not pause the coroutine. The image switches on while the bubble is still
-        // growing.
-        bubbleChildUp1.WaitForCompletion();
+        // The image switches on once the bubble has grown.
+        yield return bubbleChildUp1.WaitForCompletion();
         childImage1.SetActive(true);
-        // 5 - 0.5 = 4.5 seconds on screen, with the 0.5 second gap below making each line about 5
-        // seconds.
+        // 5 - 0.5 = 4.5 seconds on screen, with the shrink and the 0.5 second gap below making each
+        // line about 5.7 seconds.
         yield return new WaitForSeconds(durationOfEachImage - 0.5f);
-        // The same OutBack ease on the way down overshoots past zero before settling.
-        Tween bubbleChildDown1 = speechbubbleHolderChild.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.OutBack);
-        bubbleChildDown1.WaitForCompletion();
+        // InCubic on the way down ends on zero without overshooting, so the bubble never mirrors.
+        Tween bubbleChildDown1 = speechbubbleHolderChild.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.InCubic);
+        yield return bubbleChildDown1.WaitForCompletion();
         childImage1.SetActive(false);
 
         yield return new WaitForSeconds(0.5f);
@@ -200,11 +197,11 @@ public class GetBurner : MonoBehaviour
         // TEACHER ONE //
         PlayAudio();
         Tween bubbleTeacherUp1 = speechbubbleHolderTeacher.transform.DOScale(newScaleUp, 0.35f).SetEase(Ease.OutBack);
-        bubbleTeacherUp1.WaitForCompletion();
+        yield return bubbleTeacherUp1.WaitForCompletion();
         teacherImage1.SetActive(true);
         yield return new WaitForSeconds(durationOfEachImage - 0.5f);
-        Tween bubbleTeacherDown1 = speechbubbleHolderTeacher.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.OutBack);
-        bubbleTeacherDown1.WaitForCompletion();
+        Tween bubbleTeacherDown1 = speechbubbleHolderTeacher.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.InCubic);
+        yield return bubbleTeacherDown1.WaitForCompletion();
         teacherImage1.SetActive(false);
 
         yield return new WaitForSeconds(0.5f);
@@ -212,22 +209,22 @@ public class GetBurner : MonoBehaviour
         // CHILD TWO //
         PlayAudio();
         Tween bubbleChildUp2 = speechbubbleHolderChild.transform.DOScale(newScaleUp, 0.35f).SetEase(Ease.OutBack);
-        bubbleChildUp2.WaitForCompletion();
+        yield return bubbleChildUp2.WaitForCompletion();
         childImage2.SetActive(true);
         yield return new WaitForSeconds(durationOfEachImage - 0.5f);
-        Tween bubbleChildDown2 = speechbubbleHolderChild.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.OutBack);
-        bubbleChildDown2.WaitForCompletion();
+        Tween bubbleChildDown2 = speechbubbleHolderChild.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.InCubic);
+        yield return bubbleChildDown2.WaitForCompletion();
         childImage2.SetActive(false);
 
         yield return new WaitForSeconds(0.5f);
         // CHILD THREE //
         PlayAudio();
         Tween bubbleChildUp3 = speechbubbleHolderChild.transform.DOScale(newScaleUp, 0.35f).SetEase(Ease.OutBack);
-        bubbleChildUp3.WaitForCompletion();
+        yield return bubbleChildUp3.WaitForCompletion();
         childImage3.SetActive(true);
         yield return new WaitForSeconds(durationOfEachImage - 0.5f);
-        Tween bubbleChildDown3 = speechbubbleHolderChild.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.OutBack);
-        bubbleChildDown3.WaitForCompletion();
+        Tween bubbleChildDown3 = speechbubbleHolderChild.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.InCubic);
+        yield return bubbleChildDown3.WaitForCompletion();
         childImage3.SetActive(false);
 
         yield return new WaitForSeconds(0.5f);
@@ -235,32 +232,32 @@ public class GetBurner : MonoBehaviour
         // TEACHER TWO //
         PlayAudio();
         Tween bubbleTeacherUp2 = speechbubbleHolderTeacher.transform.DOScale(newScaleUp, 0.35f).SetEase(Ease.OutBack);
-        bubbleTeacherUp2.WaitForCompletion();
+        yield return bubbleTeacherUp2.WaitForCompletion();
         teacherImage2.SetActive(true);
         yield return new WaitForSeconds(durationOfEachImage - 0.5f);
-        Tween bubbleTeacherDown2 = speechbubbleHolderTeacher.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.OutBack);
-        bubbleTeacherDown2.WaitForCompletion();
+        Tween bubbleTeacherDown2 = speechbubbleHolderTeacher.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.InCubic);
+        yield return bubbleTeacherDown2.WaitForCompletion();
         // The teacher lines here follow each other with no 0.5 second gap.
         teacherImage2.SetActive(false);
 
         // TEACHER THREE //
         PlayAudio();
         Tween bubbleTeacherUp3 = speechbubbleHolderTeacher.transform.DOScale(newScaleUp, 0.35f).SetEase(Ease.OutBack);
-        bubbleTeacherUp3.WaitForCompletion();
+        yield return bubbleTeacherUp3.WaitForCompletion();
         teacherImage3.SetActive(true);
         yield return new WaitForSeconds(durationOfEachImage - 0.5f);
-        Tween bubbleTeacherDown3 = speechbubbleHolderTeacher.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.OutBack);
-        bubbleTeacherDown3.WaitForCompletion();
+        Tween bubbleTeacherDown3 = speechbubbleHolderTeacher.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.InCubic);
+        yield return bubbleTeacherDown3.WaitForCompletion();
         teacherImage3.SetActive(false);
 
         // TEACHER FOUR //
         PlayAudio();
         Tween bubbleTeacherUp4 = speechbubbleHolderTeacher.transform.DOScale(newScaleUp, 0.35f).SetEase(Ease.OutBack);
-        bubbleTeacherUp4.WaitForCompletion();
+        yield return bubbleTeacherUp4.WaitForCompletion();
         teacherImage4.SetActive(true);
         yield return new WaitForSeconds(durationOfEachImage - 0.5f);
-        Tween bubbleTeacherDown4 = speechbubbleHolderTeacher.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.OutBack);
-        bubbleTeacherDown4.WaitForCompletion();
+        Tween bubbleTeacherDown4 = speechbubbleHolderTeacher.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.InCubic);
+        yield return bubbleTeacherDown4.WaitForCompletion();
         teacherImage4.SetActive(false);
 
         // The circle is activated before its tween so the growth from zero to 3 is visible.

@@ -86,7 +86,8 @@ public class GetFishBowl : MonoBehaviour
     public GameObject childImage4;
     /// <summary>
     /// Each line is visible for this value minus 0.5 seconds, then usually a 0.5 second gap
-    /// follows. With 5.0 each line costs about 5 seconds.
+    /// follows. With 5.0 and the bubble's 0.35 second grow and shrink, each line costs about 5.7
+    /// seconds.
     /// </summary>
     public float durationOfEachImage = 5.0f;
 
@@ -141,18 +142,16 @@ public class GetFishBowl : MonoBehaviour
     }
 
     /// <summary>
-    /// Any collider entering the zone locks pause, not only the player. The conversation itself
-    /// starts only for the "Player" tag.
+    /// Only the "Player" tag locks pause and starts the conversation.
     /// </summary>
     void OnTriggerEnter(Collider col)
     {
-        // Pausing stays off from here on, and nothing in this class turns it back on before the
-        // scene changes.
-        pauseMenu.pauseTogglePossible = false;
-
         // If the player object enters the trigger zone start the conversation
         if (col.gameObject.tag == "Player")
         {
+            // Pausing stays off from here on, and nothing in this class turns it back on before
+            // the scene changes.
+            pauseMenu.pauseTogglePossible = false;
             StartCoroutine(GetBookConvo());
         }
     }
@@ -179,14 +178,13 @@ public class GetFishBowl : MonoBehaviour
         PlayAudio();
         // OutBack overshoots past 1.5 briefly, which gives the pop-in effect.
         Tween bubbleTeacherUp1 = speechbubbleHolderTeacher.transform.DOScale(newScaleUp, 0.35f).SetEase(Ease.OutBack);
-        // This call does not pause the coroutine. The image switches on while the bubble is still
-        // growing.
-        bubbleTeacherUp1.WaitForCompletion();
+        // The image switches on once the bubble has grown.
+        yield return bubbleTeacherUp1.WaitForCompletion();
         teacherImage1.SetActive(true);
         // 5 - 0.5 = 4.5 seconds on screen for the default duration.
         yield return new WaitForSeconds(durationOfEachImage - 0.5f);
-        Tween bubbleTeacherDown1 = speechbubbleHolderTeacher.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.OutBack);
-        bubbleTeacherDown1.WaitForCompletion();
+        Tween bubbleTeacherDown1 = speechbubbleHolderTeacher.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.InCubic);
+        yield return bubbleTeacherDown1.WaitForCompletion();
         teacherImage1.SetActive(false);
 
         yield return new WaitForSeconds(0.5f);
@@ -194,11 +192,11 @@ public class GetFishBowl : MonoBehaviour
         // CHILD ONE //
         PlayAudio();
         Tween bubbleChildUp1 = speechbubbleHolderChild.transform.DOScale(newScaleUp, 0.35f).SetEase(Ease.OutBack);
-        bubbleChildUp1.WaitForCompletion();
+        yield return bubbleChildUp1.WaitForCompletion();
         childImage1.SetActive(true);
         yield return new WaitForSeconds(durationOfEachImage - 0.5f);
-        Tween bubbleChildDown1 = speechbubbleHolderChild.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.OutBack);
-        bubbleChildDown1.WaitForCompletion();
+        Tween bubbleChildDown1 = speechbubbleHolderChild.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.InCubic);
+        yield return bubbleChildDown1.WaitForCompletion();
         childImage1.SetActive(false);
 
         yield return new WaitForSeconds(0.5f);
@@ -206,21 +204,21 @@ public class GetFishBowl : MonoBehaviour
         // TEACHER TWO //
         PlayAudio();
         Tween bubbleTeacherUp2 = speechbubbleHolderTeacher.transform.DOScale(newScaleUp, 0.35f).SetEase(Ease.OutBack);
-        bubbleTeacherUp2.WaitForCompletion();
+        yield return bubbleTeacherUp2.WaitForCompletion();
         teacherImage2.SetActive(true);
         yield return new WaitForSeconds(durationOfEachImage - 0.5f);
-        Tween bubbleTeacherDown2 = speechbubbleHolderTeacher.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.OutBack);
-        bubbleTeacherDown2.WaitForCompletion();
+        Tween bubbleTeacherDown2 = speechbubbleHolderTeacher.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.InCubic);
+        yield return bubbleTeacherDown2.WaitForCompletion();
         teacherImage2.SetActive(false);
 
         // CHILD TWO //
         PlayAudio();
         Tween bubbleChildUp2 = speechbubbleHolderChild.transform.DOScale(newScaleUp, 0.35f).SetEase(Ease.OutBack);
-        bubbleChildUp2.WaitForCompletion();
+        yield return bubbleChildUp2.WaitForCompletion();
         childImage2.SetActive(true);
         yield return new WaitForSeconds(durationOfEachImage - 0.5f);
-        Tween bubbleChildDown2 = speechbubbleHolderChild.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.OutBack);
-        bubbleChildDown2.WaitForCompletion();
+        Tween bubbleChildDown2 = speechbubbleHolderChild.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.InCubic);
+        yield return bubbleChildDown2.WaitForCompletion();
         childImage2.SetActive(false);
         // A longer 2 second pause here, compared with 0.5 elsewhere, before the next child line.
         yield return new WaitForSeconds(2f);
@@ -228,42 +226,42 @@ public class GetFishBowl : MonoBehaviour
         // CHILD THREE //
         PlayAudio();
         Tween bubbleChildUp3 = speechbubbleHolderChild.transform.DOScale(newScaleUp, 0.35f).SetEase(Ease.OutBack);
-        bubbleChildUp3.WaitForCompletion();
+        yield return bubbleChildUp3.WaitForCompletion();
         childImage3.SetActive(true);
         yield return new WaitForSeconds(durationOfEachImage - 0.5f);
-        Tween bubbleChildDown3 = speechbubbleHolderChild.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.OutBack);
-        bubbleChildDown3.WaitForCompletion();
+        Tween bubbleChildDown3 = speechbubbleHolderChild.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.InCubic);
+        yield return bubbleChildDown3.WaitForCompletion();
         childImage3.SetActive(false);
         yield return new WaitForSeconds(0.5f);
 
         // TEACHER FOUR //
         PlayAudio();
         Tween bubbleTeacherUp4 = speechbubbleHolderTeacher.transform.DOScale(newScaleUp, 0.35f).SetEase(Ease.OutBack);
-        bubbleTeacherUp4.WaitForCompletion();
+        yield return bubbleTeacherUp4.WaitForCompletion();
         teacherImage4.SetActive(true);
         yield return new WaitForSeconds(durationOfEachImage - 0.5f);
-        Tween bubbleTeacherDown4 = speechbubbleHolderTeacher.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.OutBack);
-        bubbleTeacherDown4.WaitForCompletion();
+        Tween bubbleTeacherDown4 = speechbubbleHolderTeacher.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.InCubic);
+        yield return bubbleTeacherDown4.WaitForCompletion();
         teacherImage4.SetActive(false);
 
         // TEACHER FIVE //
         PlayAudio();
         Tween bubbleTeacherUp5 = speechbubbleHolderTeacher.transform.DOScale(newScaleUp, 0.35f).SetEase(Ease.OutBack);
-        bubbleTeacherUp5.WaitForCompletion();
+        yield return bubbleTeacherUp5.WaitForCompletion();
         teacherImage5.SetActive(true);
         yield return new WaitForSeconds(durationOfEachImage - 0.5f);
-        Tween bubbleTeacherDown5 = speechbubbleHolderTeacher.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.OutBack);
-        bubbleTeacherDown5.WaitForCompletion();
+        Tween bubbleTeacherDown5 = speechbubbleHolderTeacher.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.InCubic);
+        yield return bubbleTeacherDown5.WaitForCompletion();
         teacherImage5.SetActive(false);
         // The sixth teacher line follows the fifth straight away, reusing the same bubble with no
         // gap.
         PlayAudio();
         Tween bubbleTeacherUp6 = speechbubbleHolderTeacher.transform.DOScale(newScaleUp, 0.35f).SetEase(Ease.OutBack);
-        bubbleTeacherUp6.WaitForCompletion();
+        yield return bubbleTeacherUp6.WaitForCompletion();
         teacherImage6.SetActive(true);
         yield return new WaitForSeconds(durationOfEachImage - 0.5f);
-        Tween bubbleTeacherDown6 = speechbubbleHolderTeacher.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.OutBack);
-        bubbleTeacherDown6.WaitForCompletion();
+        Tween bubbleTeacherDown6 = speechbubbleHolderTeacher.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.InCubic);
+        yield return bubbleTeacherDown6.WaitForCompletion();
         teacherImage6.SetActive(false);
 
         // The circle is activated before its tween so the growth from zero to 3 is visible.

@@ -86,18 +86,17 @@ public class GetPaint : MonoBehaviour
 
     void OnTriggerEnter(Collider col)
     {
-        pauseMenu.pauseTogglePossible = false;
-
         if (col.gameObject.tag == "Player")
         {
+            pauseMenu.pauseTogglePossible = false;
             StartCoroutine(GetBookConvo());
         }
     }
 
     /// <summary>
-    /// Each bubble holds its image for durationOfEachImage minus 0.5 s, then waits a 0.5 s gap, so
-    /// each slot lasts durationOfEachImage. With the default of 5 that gives six slots of 5 s, plus
-    /// a 2 s intro on the goal camera.
+    /// Each bubble grows for 0.35 s, holds its image for durationOfEachImage minus 0.5 s, shrinks
+    /// for 0.35 s, then waits a 0.5 s gap, so each slot lasts durationOfEachImage plus 0.7 s. With
+    /// the default of 5 that gives six slots of 5.7 s, plus a 2 s intro on the goal camera.
     /// </summary>
     IEnumerator GetBookConvo()
     {
@@ -116,80 +115,79 @@ public class GetPaint : MonoBehaviour
 
         PlayAudio();
         Tween bubbleChildUp1 = speechbubbleHolderChild.transform.DOScale(newScaleUp, 0.35f).SetEase(Ease.OutBack);
-        bubbleChildUp1.WaitForCompletion();
+        yield return bubbleChildUp1.WaitForCompletion();
         childImage1.SetActive(true);
 
-        // The 0.5 s taken off here is given back as the gap after the bubble closes, so the slot
-        // length stays equal to durationOfEachImage.
+        // The 0.5 s taken off here is given back as the gap after the bubble closes.
         yield return new WaitForSeconds(durationOfEachImage - 0.5f);
 
-        Tween bubbleChildDown1 = speechbubbleHolderChild.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.OutBack);
-        bubbleChildDown1.WaitForCompletion();
+        Tween bubbleChildDown1 = speechbubbleHolderChild.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.InCubic);
+        yield return bubbleChildDown1.WaitForCompletion();
         childImage1.SetActive(false);
 
         yield return new WaitForSeconds(0.5f);
         PlayAudio();
 
         Tween bubbleChildUp2 = speechbubbleHolderChild.transform.DOScale(newScaleUp, 0.35f).SetEase(Ease.OutBack);
-        bubbleChildUp2.WaitForCompletion();
+        yield return bubbleChildUp2.WaitForCompletion();
         childImage2.SetActive(true);
 
         yield return new WaitForSeconds(durationOfEachImage - 0.5f);
 
-        Tween bubbleChildDown2 = speechbubbleHolderChild.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.OutBack);
-        bubbleChildDown2.WaitForCompletion();
+        Tween bubbleChildDown2 = speechbubbleHolderChild.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.InCubic);
+        yield return bubbleChildDown2.WaitForCompletion();
         childImage2.SetActive(false);
 
         yield return new WaitForSeconds(0.5f);
         PlayAudio();
 
         Tween bubbleTeacherUp1 = speechbubbleHolderTeacher.transform.DOScale(newScaleUp, 0.35f).SetEase(Ease.OutBack);
-        bubbleTeacherUp1.WaitForCompletion();
+        yield return bubbleTeacherUp1.WaitForCompletion();
         teacherImage1.SetActive(true);
 
         yield return new WaitForSeconds(durationOfEachImage - 0.5f);
 
-        Tween bubbleTeacherDown1 = speechbubbleHolderTeacher.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.OutBack);
-        bubbleTeacherDown1.WaitForCompletion();
+        Tween bubbleTeacherDown1 = speechbubbleHolderTeacher.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.InCubic);
+        yield return bubbleTeacherDown1.WaitForCompletion();
         teacherImage1.SetActive(false);
 
         yield return new WaitForSeconds(0.5f);
         PlayAudio();
 
         Tween bubbleChildUp3 = speechbubbleHolderChild.transform.DOScale(newScaleUp, 0.35f).SetEase(Ease.OutBack);
-        bubbleChildUp3.WaitForCompletion();
+        yield return bubbleChildUp3.WaitForCompletion();
         childImage3.SetActive(true);
 
         yield return new WaitForSeconds(durationOfEachImage - 0.5f);
 
-        Tween bubbleChildDown3 = speechbubbleHolderChild.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.OutBack);
-        bubbleChildDown3.WaitForCompletion();
+        Tween bubbleChildDown3 = speechbubbleHolderChild.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.InCubic);
+        yield return bubbleChildDown3.WaitForCompletion();
         childImage3.SetActive(false);
 
         yield return new WaitForSeconds(0.5f);
         PlayAudio();
 
         Tween bubbleTeacherUp2 = speechbubbleHolderTeacher.transform.DOScale(newScaleUp, 0.35f).SetEase(Ease.OutBack);
-        bubbleTeacherUp2.WaitForCompletion();
+        yield return bubbleTeacherUp2.WaitForCompletion();
         teacherImage2.SetActive(true);
 
         yield return new WaitForSeconds(durationOfEachImage - 0.5f);
 
-        Tween bubbleTeacherDown2 = speechbubbleHolderTeacher.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.OutBack);
-        bubbleTeacherDown2.WaitForCompletion();
+        Tween bubbleTeacherDown2 = speechbubbleHolderTeacher.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.InCubic);
+        yield return bubbleTeacherDown2.WaitForCompletion();
         teacherImage2.SetActive(false);
 
         yield return new WaitForSeconds(0.5f);
         PlayAudio();
 
         Tween bubbleTeacherUp3 = speechbubbleHolderTeacher.transform.DOScale(newScaleUp, 0.35f).SetEase(Ease.OutBack);
-        bubbleTeacherUp3.WaitForCompletion();
+        yield return bubbleTeacherUp3.WaitForCompletion();
         teacherImage3.SetActive(true);
 
         yield return new WaitForSeconds(durationOfEachImage - 0.5f);
 
-        Tween bubbleTeacherDown3 = speechbubbleHolderTeacher.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.OutBack);
-        bubbleTeacherDown3.WaitForCompletion();
+        Tween bubbleTeacherDown3 = speechbubbleHolderTeacher.transform.DOScale(newScaleDown, 0.35f).SetEase(Ease.InCubic);
+        yield return bubbleTeacherDown3.WaitForCompletion();
         teacherImage3.SetActive(false);
 
         yield return new WaitForSeconds(1);

@@ -185,6 +185,8 @@ public class MoveBlocksConnectedSmooth : MonoBehaviour
         if (other.gameObject.CompareTag("Player"))
         {
             playerOnBlock = true;
+            // Marks the partner too, so the copy in OnMouseOver keeps this block occupied.
+            connectedBlock.GetComponent<MoveBlocksConnectedSmooth>().playerOnBlock = true;
         }
     }
 
@@ -193,6 +195,7 @@ public class MoveBlocksConnectedSmooth : MonoBehaviour
         if (other.gameObject.CompareTag("Player"))
         {
             playerOnBlock = false;
+            connectedBlock.GetComponent<MoveBlocksConnectedSmooth>().playerOnBlock = false;
         }
     }
 

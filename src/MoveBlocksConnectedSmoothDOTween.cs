@@ -83,7 +83,7 @@ public class MoveBlocksConnectedSmoothDOTween : MonoBehaviour
 
         #region Up
         // No blockIsMoving check here; clicks during a move are refused only because
-        // ManageInputOnBlocks sets playerOnBlock to true.
+        // ManageInputOnBlocks sets playerOnBlock to true on both blocks.
         if (Input.GetMouseButtonDown(0) && counter < maxMoveSteps && playerOnBlock == false && movementAllowed == true && player.playerIsMoving == false)
         {
             // Targets are computed from current positions, so a move started mid-tween would be
@@ -205,10 +205,12 @@ public class MoveBlocksConnectedSmoothDOTween : MonoBehaviour
         if (blockIsMoving == true)
         {
             playerOnBlock = true;
+            myConnectedBlockScript.playerOnBlock = true;
         }
         else if (blockIsMoving == false)
         {
             playerOnBlock = false;
+            myConnectedBlockScript.playerOnBlock = false;
         }
         yield return null;
     }

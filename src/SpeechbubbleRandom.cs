@@ -61,14 +61,14 @@ public class SpeechbubbleRandom : MonoBehaviour
             PlayAudio();
             newScale = new Vector3(1f, 1f, 1f);
             Tween bubbleUp = speechbubbleHolder.transform.DOScale(newScale, 0.35f).SetEase(Ease.OutBack);
-            bubbleUp.WaitForCompletion();
+            yield return bubbleUp.WaitForCompletion();
             // The upper bound is exclusive; an empty ObjectsList throws here.
             ObjectsList[Random.Range(0, ObjectsList.Length)].SetActive(true);
             // The bubble stays durationOfEachImage - 0.5 s (4.5 s by default), leaving a gap
             // before the next spawn.
             yield return new WaitForSeconds(durationOfEachImage - 0.5f);
             Tween bubbleDown = speechbubbleHolder.transform.DOScale(new Vector3(0, 0, 0), 0.25f).SetEase(Ease.InCubic);
-            bubbleDown.WaitForCompletion();
+            yield return bubbleDown.WaitForCompletion();
         }
         else yield return null;
     }

@@ -36,13 +36,18 @@ public class WindowCameraTransition : MonoBehaviour
 
     void OnTriggerEnter(Collider col)
     {
+        if (col.gameObject.tag != "Player")
+        {
+            return;
+        }
+
         cam1Turner.enabled = false;
         cam2Turner.enabled = false;
         camSkyTurner.enabled = false;
 
         cam1.SetActive(false);
         cam2.SetActive(false);
-        if (col.gameObject.tag == "Player") StartCoroutine(SkyTransition());
+        StartCoroutine(SkyTransition());
     }
 
     /// <summary>

@@ -34,10 +34,9 @@ public class lastBlock : MonoBehaviour
 
     void OnTriggerEnter(Collider col)
     {
-        pauseMenu.pauseTogglePossible = false;
-
         if (col.gameObject.tag == "Player")
         {
+            pauseMenu.pauseTogglePossible = false;
             StartCoroutine(RaiseBlock());
 
         }
@@ -57,6 +56,7 @@ public class lastBlock : MonoBehaviour
         music.SetActive(false);
 
         playerController.InputEnabled = true;
+        pauseMenu.pauseTogglePossible = true;
 
         // The NavMesh is rebuilt only after the raise animation has had 6 s, so it is baked from
         // the block's raised position.

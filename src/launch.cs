@@ -58,10 +58,9 @@ public class launch : MonoBehaviour
 
     void OnTriggerEnter(Collider col)
     {
-        pauseMenu.pauseTogglePossible = false;
-
         if (col.gameObject.tag == "Player")
         {
+            pauseMenu.pauseTogglePossible = false;
             StartCoroutine(LaunchRocket());
 
         }

@@ -125,6 +125,12 @@ public class BlockTests
         a.connectedBlock = b.gameObject;
         b.connectedBlock = a.gameObject;
         a.moveDistance = b.moveDistance = 2;
+        // The player on this block alone refuses the click too.
+        Play.player.transform.position = new Vector3(2, 1, 0);
+        EngineHost.Run(0.1f);
+        Play.Click(a.transform.position);
+        Assert.Equal(5, a.counter);
+        Play.Leave();
         Play.Click(a.transform.position);
         Play.Near(0.5f + a.blockMoveSpeed / 60, a.transform.position.y);
         Play.Near(4.5f - a.blockMoveSpeed / 60, b.transform.position.y);
@@ -158,6 +164,9 @@ public class BlockTests
         a.connectedBlock = b.transform;
         b.connectedBlock = a.transform;
         Play.Click(a.transform.position);
+        // The partner refuses a click while the pair moves.
+        EngineHost.Run(0.1f);
+        Play.Click(b.transform.position);
         EngineHost.Run(0.45f);
         Play.Near(1.5f, a.transform.position.y);
         Play.Near(-0.5f, b.transform.position.y);

@@ -28,7 +28,7 @@ public class GoalTests
         string shown = Play.Watch(watched, image =>
         {
             GameObject bubble = image.name.StartsWith("child") ? goal.speechbubbleHolderChild : goal.speechbubbleHolderTeacher;
-            Play.Near(Vector3.one * 1.5f, bubble.transform.localScale);
+            Play.Near(Vector3.zero, bubble.transform.localScale);
         });
         Assert.Equal(order + " getObjectCircle getObject", shown);
         Play.Near(Vector3.zero, goal.speechbubbleHolderChild.transform.localScale);
@@ -122,7 +122,11 @@ public class GoalTests
         window.camSkyHolder = new GameObject("camSkyHolder", typeof(CameraTurner));
         window.cam1.SetActive(true);
         window.cam2.SetActive(true);
-        EngineHost.Frame();
+        // Anything else entering leaves the cameras as they are.
+        GameObject prop = new GameObject("Prop", typeof(BoxCollider));
+        prop.transform.position = goalAt;
+        EngineHost.Run(0.1f);
+        Assert.True(window.cam1.activeSelf && window.cam2.activeSelf && window.cam1Holder.GetComponent<CameraTurner>().enabled);
         Play.Enter(window);
         EngineHost.Frame();
         foreach (GameObject holder in new[] { window.cam1Holder, window.cam2Holder, window.camSkyHolder })
@@ -160,9 +164,9 @@ public class GoalTests
         EngineHost.Run(0.4f);
         Assert.Equal(1, holder.localScale.x);
         Assert.Single(bubbles.ObjectsList, image => image.activeSelf);
-        EngineHost.Run(4.5f);
+        EngineHost.Run(4.8f);
         Assert.Equal(0, holder.localScale.x);
-        EngineHost.Run(2.5f);
+        EngineHost.Run(2.2f);
         Assert.Equal(1, holder.localScale.x);
         AudioSource audio = bubbles.GetComponent<AudioSource>();
         Assert.Equal(2, audio.played.Count);
