@@ -167,7 +167,7 @@ public class GetBurner : MonoBehaviour
     {
         // Input is turned off first so the player cannot move while the camera and conversation
         // take over.
-        playerController.InputEnabled = false; ;
+        playerController.InputEnabled = false;
 		camPuzzle.SetActive(false);
 		camPlayer.SetActive(false);
 		camGoal.SetActive(true);

@@ -164,7 +164,7 @@ public class GetFishBowl : MonoBehaviour
     {
         // Input is turned off before the camera switch so the player cannot move during the
         // sequence.
-        playerController.InputEnabled = false; ;
+        playerController.InputEnabled = false;
 		camPuzzle.SetActive(false);
 		camPlayer.SetActive(false);
 		camGoal.SetActive(true);
