@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 3 to 9: blocks, linked pairs and rings moved by left and right click.
+// Blocks, linked pairs and rings moved by left and right click.
 public class BlockTests
 {
     static readonly Color32 red = new Color32(255, 0, 0, 255);

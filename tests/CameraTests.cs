@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 16 to 19: the follow camera, the hidden mesh, the camera turner and the camera demo.
+// The follow camera, the hidden mesh, the camera turner and the camera demo.
 public class CameraTests
 {
     [Fact]

@@ -4,13 +4,13 @@ using UnityEngine.Audio;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Jobs 10 to 15: goal talks, the last block, the ending, the window transition, random bubbles
-// and the tutorial.
+// Goal talks, the last block, the ending, the window transition, random bubbles and the
+// tutorial.
 public class GoalTests
 {
     static readonly Vector3 goalAt = new Vector3(2, 1.1f, 4);
 
-    // Job 10: the player reaches the goal in scene 2; the talk plays in order, then the item
+    // The player reaches the goal in scene 2; the talk plays in order, then the item
     // shows, the game saves, goes silent and loads scene 3.
     static void Talk<T>(string order, float itemScale) where T : MonoBehaviour
     {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 1 and 2: walking by click, and the pause menu.
+// Walking by click, and the pause menu.
 public class PlayerTests
 {
     [Fact]
